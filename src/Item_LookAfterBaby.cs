@@ -40,8 +40,8 @@ public enum State
 
 
 /// <summary>
-/// Drag item for the formula stage. Its object name picks the behaviour: "水瓶" pours once onto the
-/// powder, and "勺子" walks through the stepScoop steps.
+/// Drag item for the formula stage. Its object name picks the behaviour: "水瓶" pours once into the
+/// milk bottle, and "勺子" walks through the stepScoop steps.
 /// </summary>
 public class Item_LookAfterBaby : MonoBehaviour
 {
@@ -192,9 +192,9 @@ public class Item_LookAfterBaby : MonoBehaviour
         {
             if (Input.GetMouseButtonUp(0))
             {
-                // A drop within closeDistance world units of the powder (1 by default) counts as a
-                // pour.
-                if ((mousePos - (Vector2)powder.transform.position).magnitude <= closeDistance)
+                // A drop within closeDistance world units of the milk bottle (1 by default) counts as
+                // a pour.
+                if ((mousePos - (Vector2)bottle.transform.position).magnitude <= closeDistance)
                 {
 
                     bottle.GetComponent<UnityArmatureComponent>().animation.Play("Stp2", 1);
@@ -211,7 +211,7 @@ public class Item_LookAfterBaby : MonoBehaviour
             // branches fires.
             if (Input.GetMouseButtonUp(0))
         {
-            if ((mousePos - (Vector2)powder.transform.position).magnitude > closeDistance)
+            if ((mousePos - (Vector2)bottle.transform.position).magnitude > closeDistance)
             {
                 state = State.moveToLastPos;
             }

@@ -7,16 +7,27 @@ public class TakeCareBaby_Manager : MonoBehaviour
 {
     public GameObject[] objGames;
     private int index = 0;
+    /// <summary>
+    /// Hidden until the baby is fed; the stage ends when every one is dead.
+    /// </summary>
+    public GameObject[] mosquitoes;
+    private int deadMosquitoes = 0;
 
     private void Awake()
     {
         MyNotificationCenter.GetInstance().RegisterObserver("Next_Game", NextGame);
+        MyNotificationCenter.GetInstance().RegisterObserver("Show_Monster", ShowMonster);
+        MyNotificationCenter.GetInstance().RegisterObserver("Mosquito_Die", MosquitoDie);
+        MyNotificationCenter.GetInstance().RegisterObserver("Setup_Diaper", SetupDiaper);
     }
 
     private void OnDestroy()
     {
         // Unregister so the notification center does not call into a destroyed manager.
         MyNotificationCenter.GetInstance().RemoveObserver("Next_Game", NextGame);
+        MyNotificationCenter.GetInstance().RemoveObserver("Show_Monster", ShowMonster);
+        MyNotificationCenter.GetInstance().RemoveObserver("Mosquito_Die", MosquitoDie);
+        MyNotificationCenter.GetInstance().RemoveObserver("Setup_Diaper", SetupDiaper);
     }
 
     // Use this for initialization
@@ -29,6 +40,28 @@ public class TakeCareBaby_Manager : MonoBehaviour
     void Update()
     {
 
+    }
+
+    void ShowMonster(NotifyEvent evt)
+    {
+        for (int i = 0; i < mosquitoes.Length; i++)
+        {
+            mosquitoes[i].SetActive(true);
+        }
+    }
+
+    void MosquitoDie(NotifyEvent evt)
+    {
+        deadMosquitoes++;
+        if (deadMosquitoes == mosquitoes.Length)
+        {
+            MyNotificationCenter.GetInstance().PostNotification(new NotifyEvent("Next_Game", gameObject));
+        }
+    }
+
+    void SetupDiaper(NotifyEvent evt)
+    {
+        MyNotificationCenter.GetInstance().PostNotification(new NotifyEvent("Next_Game", gameObject));
     }
 
     void NextGame(NotifyEvent evt)
