@@ -31,7 +31,6 @@ namespace DragonBones
         internal Animation(UnityArmatureComponent armature) { this.armature = armature; }
 
         public string lastAnimationName => state?.name;
-        public bool isPlaying => state != null && state.isPlaying;
 
         /// <summary>playTimes 0 loops and never completes.</summary>
         public AnimationState Play(string animationName, int playTimes) => GotoAndPlayByProgress(animationName, 0, playTimes);

@@ -13,7 +13,7 @@ namespace UnityEngine
         private string playing;
         private float playTime;
 
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
+        private bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
 
         public void SetBool(string name, bool value)
         {
