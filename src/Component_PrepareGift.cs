@@ -96,7 +96,7 @@ public class Component_PrepareGift : MonoBehaviour
             {
                 componentState = ComponentState.move;
                 Singleton<AudioManager>.Instance.PlayEffect("按钮",false);
-                Singleton<Tips_Touch>.Instance.ShowClick(tipPos);
+                Singleton<Tips_Touch>.Instance.ShowClick(correspondingTip != null ? tipPos : targetPos);
             }
         }
     }

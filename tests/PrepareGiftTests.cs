@@ -5,7 +5,8 @@ using Xunit;
 public class PrepareGiftTests
 {
     // Three pieces onto their tips, then the quilt and the pillow onto the bed.
-    const string Cradle = "drag -6 0 1.5 1\nwait 0.6\ndrag -6 0 3 1.5\nwait 0.6\ndrag -6 0 4.5 1\nwait 0.6\ndrag -6 2 2 -0.5\nwait 1\ndrag -6 -2 4 -0.5\nwait 1";
+    const string Tips = "drag -6 0 1.5 1\nwait 0.6\ndrag -6 0 3 1.5\nwait 0.6\ndrag -6 0 4.5 1\nwait 0.6";
+    const string Cradle = Tips + "\ndrag -6 2 2 -0.5\nwait 1\ndrag -6 -2 4 -0.5\nwait 1";
     const string Lamp = "drag 5 0 -3 2\nwait 0.6\ndrag 5 0 -3 -1\nwait 0.6\ndrag 5 0 -3 3\nwait 0.6";
 
     static Manager_PrepareGift Start()
@@ -24,6 +25,11 @@ public class PrepareGiftTests
         Assert.False(manager.components[1].activeSelf);
         Moves.Play("wait 0.6");
         Assert.True(manager.components[1].activeSelf);
+
+        // A piece without a tip, once taken, is hinted at its place on the bed.
+        manager = Start();
+        Moves.Play(Tips + "\nclick -6 2");
+        Assert.Equal(new Vector2(2, -0.5f), (Vector2)Singleton<Tips_Touch>.Instance.click.transform.position);
 
         manager = Start();
         Moves.Play(Cradle);
