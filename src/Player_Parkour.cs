@@ -13,8 +13,8 @@ public class Player_Parkour : MonoBehaviour
     /// </summary>
     private static Player_Parkour _instance;
     public LayerMask mask;
-    private int Num;
-    private float value;
+    private int halfMapLengths;
+    private float nextMapX;
     public float moveSpeed = 8;
 
     public bool hasRing=false;
@@ -35,7 +35,7 @@ public class Player_Parkour : MonoBehaviour
     {
         // The first map is generated once the player passes x = -9.6, half a map length left of
         // the origin.
-        value = -mapLength / 2;
+        nextMapX = -mapLength / 2;
         playerAnim_Pill.animation.Play("Rotate", 0);
         playerAnim_Pill.AddEventListener(EventObject.COMPLETE, ToDoNext);
     }
@@ -136,15 +136,15 @@ public class Player_Parkour : MonoBehaviour
 
     private void UpdateMap()
     {
-        if (transform.position.x >= value)
+        if (transform.position.x >= nextMapX)
         {
-            value += mapLength;
+            nextMapX += mapLength;
             GameObject obj = GameObject.Instantiate(Manager_Parkour.Instance().mapPrefab);
-            Num += 2;
+            halfMapLengths += 2;
             obj.transform.SetParent(Manager_Parkour.Instance().mapHolder, false);
-            // Num rises by 2 each segment, so segments sit at 19.2, 38.4, and so on, one map
-            // length apart.
-            obj.transform.position = new Vector2(mapLength / 2 * Num, 0);
+            // halfMapLengths rises by 2 each segment, so segments sit at 19.2, 38.4, and so on, one
+            // map length apart.
+            obj.transform.position = new Vector2(mapLength / 2 * halfMapLengths, 0);
         }
     }
 }
