@@ -169,11 +169,11 @@ public class Component_PrepareGift : MonoBehaviour
         // instead.
         Manager_PrepareGift.Instance().bedStep++;
 
-        int temp = Manager_PrepareGift.Instance().bedStep;
+        int bedStep = Manager_PrepareGift.Instance().bedStep;
         //在第6步之前都是显示对应的componnet
-        if (temp <= Manager_PrepareGift.Instance().components.Length - 1)
+        if (bedStep <= Manager_PrepareGift.Instance().components.Length - 1)
         {
-            Manager_PrepareGift.Instance().components[temp].SetActive(true);
+            Manager_PrepareGift.Instance().components[bedStep].SetActive(true);
         }
         else//在第6步开始显示摇床的部件
         {
@@ -199,13 +199,13 @@ public class Component_PrepareGift : MonoBehaviour
 
     private void MoveToSomeWhere(Vector2 targetPos, float speed, ComponentState nextState)
     {
-        Vector2 temp = transform.position;
-        Vector2 newPos = Vector2.MoveTowards(temp, targetPos, speed * Time.deltaTime);
+        Vector2 curPos = transform.position;
+        Vector2 newPos = Vector2.MoveTowards(curPos, targetPos, speed * Time.deltaTime);
         transform.position = newPos;
 
         // Measured from the position before this frame's move, so the snap happens one frame after
         // arrival.
-        if ((temp - targetPos).magnitude <= 0.01f)
+        if ((curPos - targetPos).magnitude <= 0.01f)
         {
             transform.position = targetPos;
             componentState = nextState;

@@ -127,11 +127,11 @@ public class FogToy_PrepareGift : MonoBehaviour
 
     private void MoveToSomeWhere(Vector2 targetPos, float speed, FogToyState nextState)
     {
-        Vector2 temp = transform.position;
-        Vector2 newPos = Vector2.MoveTowards(temp, targetPos, speed * Time.deltaTime);
+        Vector2 curPos = transform.position;
+        Vector2 newPos = Vector2.MoveTowards(curPos, targetPos, speed * Time.deltaTime);
         transform.position = newPos;
 
-        if ((temp - targetPos).magnitude <= 0.01f)
+        if ((curPos - targetPos).magnitude <= 0.01f)
         {
             transform.position = targetPos;
             fogToyState = nextState;
@@ -150,11 +150,11 @@ public class FogToy_PrepareGift : MonoBehaviour
         }
 
         Manager_PrepareGift.Instance().toyStep++;
-        int temp = Manager_PrepareGift.Instance().toyStep;
+        int toyStep = Manager_PrepareGift.Instance().toyStep;
         // toyStep starts at 1 because DeleteBed activates parts 0 and 1 together.
-        if (temp <= Manager_PrepareGift.Instance().toyComponents.Length - 1)
+        if (toyStep <= Manager_PrepareGift.Instance().toyComponents.Length - 1)
         {
-            Manager_PrepareGift.Instance().toyComponents[temp].SetActive(true);
+            Manager_PrepareGift.Instance().toyComponents[toyStep].SetActive(true);
             Destroy(gameObject.GetComponent<FogToy_PrepareGift>());
         }
         else

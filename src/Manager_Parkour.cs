@@ -138,8 +138,8 @@ public class Manager_Parkour : MonoBehaviour
             // counts down toward a shield ring.
             toCreateStarCount--;
             obj.transform.SetParent(barrierHolder, false);
-            int temp = Random.Range(0, 2);
-            if (temp == 0)
+            int lane = Random.Range(0, 2);
+            if (lane == 0)
             {
                 bornPosY = bornPosY1;
                 obj.transform.position = new Vector2(bornPosX, bornPosY) + barrierPrefabs[index].offset;
