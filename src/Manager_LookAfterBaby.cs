@@ -72,7 +72,7 @@ public class Manager_LookAfterBaby : MonoBehaviour
                     Singleton<Tips_Touch>.Instance.Close();
                     // Cleared before the shake plays so extra taps cannot restart it.
                     canShake = false;
-                    DragonBones.AnimationState anim = fillPowerItems[0].gameObject.GetComponent<UnityArmatureComponent>().animation.Play("Stp5", 1);
+                    DragonBones.AnimationState anim = fillPowerItems[0].GetComponent<UnityArmatureComponent>().animation.Play("Stp5", 1);
                     // Moves to the next game only after the shake animation has fully played.
                     Singleton<WaitToDoSomething>.Instance.DoThis(anim.totalTime, () =>
                         {

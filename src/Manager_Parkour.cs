@@ -111,7 +111,7 @@ public class Manager_Parkour : MonoBehaviour
         cor = StartCoroutine(CreateBarriers());
         chanceText.text = chance.ToString();
         // Only the exact string "true" counts; a missing key reads as empty and gives false.
-        isEatPill = PlayerPrefs.GetString("isEatPill") == "true" ? true : false;
+        isEatPill = PlayerPrefs.GetString("isEatPill") == "true";
         StartGame();
     }
 
@@ -257,7 +257,7 @@ public class Manager_Parkour : MonoBehaviour
         // camera.
         for (int i = 0; i < barrierHolder.childCount - 1; i++)
         {
-            if (barrierHolder.GetChild(i).gameObject.transform.position.x <= camera.transform.position.x - 19.2f)
+            if (barrierHolder.GetChild(i).position.x <= camera.transform.position.x - 19.2f)
             {
                 DestroyObject(barrierHolder.GetChild(i).gameObject);
             }
