@@ -209,7 +209,7 @@ public class Component_PrepareGift : MonoBehaviour
         {
             transform.position = targetPos;
             componentState = nextState;
-            Singleton<Tips_Touch>.Instance.ShowClick(transform.position + new Vector3(0, 1, 0));
+            Singleton<Tips_Touch>.Instance.ShowClick(transform.position + Vector3.up);
         }
     }
 

@@ -35,7 +35,7 @@ public class FogToy_PrepareGift : MonoBehaviour
 
     void Start()
     {
-        Singleton<Tips_Touch>.Instance.ShowClick(transform.position + new Vector3(0, 1, 0));
+        Singleton<Tips_Touch>.Instance.ShowClick(transform.position + Vector3.up);
     }
 
     void Update()
@@ -72,7 +72,7 @@ public class FogToy_PrepareGift : MonoBehaviour
             {
                 fogToyState = FogToyState.move;
                 Singleton<AudioManager>.Instance.PlayEffect("按钮",false);
-                Singleton<Tips_Touch>.Instance.ShowClick(targetPos + new Vector2(0, 1));
+                Singleton<Tips_Touch>.Instance.ShowClick(targetPos + Vector2.up);
             }
         }
     }
@@ -135,7 +135,7 @@ public class FogToy_PrepareGift : MonoBehaviour
         {
             transform.position = targetPos;
             fogToyState = nextState;
-            Singleton<Tips_Touch>.Instance.ShowClick(transform.position + new Vector3(0, 1, 0));
+            Singleton<Tips_Touch>.Instance.ShowClick(transform.position + Vector3.up);
         }
     }
 

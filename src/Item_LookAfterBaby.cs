@@ -289,7 +289,7 @@ public class Item_LookAfterBaby : MonoBehaviour
     public void UpdateMoveToLastPos(Vector2 lastPos)
     {
         MoveToSomeWhere(lastPos, moveToDefaultSpeed, State.wait);
-        transform.eulerAngles = new Vector3(0, 0, 0);
+        transform.eulerAngles = Vector3.zero;
     }
 
     /// <summary>

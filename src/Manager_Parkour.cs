@@ -201,7 +201,7 @@ public class Manager_Parkour : MonoBehaviour
         // Places a fresh map at the origin, because ShowReplyPopup removed all of them.
         GameObject obj = GameObject.Instantiate(mapPrefab);
         obj.transform.SetParent(mapHolder, false);
-        obj.transform.position = new Vector3(0, 0, 0);
+        obj.transform.position = Vector3.zero;
     }
 
     IEnumerator ShowReplyPopup()

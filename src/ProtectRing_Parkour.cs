@@ -39,7 +39,7 @@ public class ProtectRing_Parkour : MonoBehaviour
             // Becoming a child of the player makes it move with the player and later meet the same
             // obstacle.
             gameObject.transform.SetParent(collision.gameObject.transform,false);
-            gameObject.transform.localPosition = new Vector2(0, 0);
+            gameObject.transform.localPosition = Vector2.zero;
             Player_Parkour.Instance().hasRing = true;
         }
 
