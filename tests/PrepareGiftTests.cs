@@ -27,7 +27,7 @@ public class PrepareGiftTests
         Assert.True(manager.components[1].activeSelf);
 
         // A piece without a tip, once taken, is hinted at its place on the bed.
-        manager = Start();
+        Start();
         Moves.Play(Tips + "\nclick -6 2");
         Assert.Equal(new Vector2(2, -0.5f), (Vector2)Singleton<Tips_Touch>.Instance.click.transform.position);
 
